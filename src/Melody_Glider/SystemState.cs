@@ -1,0 +1,35 @@
+using Microsoft.SPOT.IO;
+using Melody_Glider.MelodyContent;
+
+namespace Melody_Glider {
+	public class SystemState {
+		public MediaEventArgs Drive;
+		public bool IsFileSaved;
+		public bool NewBpm;
+		public bool NewName;
+		public bool NewBaseOctave;
+		public bool ReplaceMenu;
+		public bool BaseOctaveMenu;
+		public string ActiveFileName;
+		public int SelectedNote;
+		public Melody MelodyBuffer;
+		public Note Clipboard;
+        public void SetForNewFile() {
+			// A new file starts with a default name, 120 bpm and octave 4, and the New flags tell
+			// the input windows to offer fresh values.
+			ActiveFileName = "filename";
+			MelodyBuffer = new Melody(120, 4);
+			NewBpm = true;
+			NewBaseOctave = true;
+			NewName = true;
+			// An untouched new file counts as saved until something is edited.
+			IsFileSaved = true;
+		}
+		public void SetForLoadedFile() {
+			NewBpm = false;
+			NewName = false;
+			NewBaseOctave = false;
+			IsFileSaved = true;
+		}
+	}
+}
