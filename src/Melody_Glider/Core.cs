@@ -1,9 +1,7 @@
 using System;
-using Glide;
 using GHIElectronics.NETMF.IO;
 using GHIElectronics.NETMF.USBHost;
 using Microsoft.SPOT;
-using Microsoft.SPOT.Graphics;
 using Microsoft.SPOT.Hardware;
 using Microsoft.SPOT.IO;
 using Melody_Glider.GUIContent;

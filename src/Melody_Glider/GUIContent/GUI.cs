@@ -2,7 +2,6 @@ using System;
 using GHIElectronics.NETMF.Glide;
 using GHIElectronics.NETMF.Glide.Display;
 using GHIElectronics.NETMF.Glide.UI;
-using Melody_Glider.Data;
 using Microsoft.SPOT;
 
 namespace Melody_Glider.GUIContent

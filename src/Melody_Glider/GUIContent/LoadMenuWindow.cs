@@ -115,9 +115,9 @@ namespace Melody_Glider.GUIContent
                 // The extension check ignores letter case, so "SONG.TSM" is listed too.
                 if (temp.Substring(temp.Length - 4, 4).ToLower() != ".tsm")
                     continue;
-                // Removes the root path and its backslash, so "<root>\song.tsm" is shown as
+                // Removes the root path and its separator, so "<root>/song.tsm" is shown as
                 // "song.tsm".
-                string[] args = {StringExtensions.Replace(temp, _conditions.Drive.Volume.RootDirectory + "\\", "")};
+                string[] args = {StringExtensions.Replace(temp, _conditions.Drive.Volume.RootDirectory + Path.DirectorySeparatorChar, "")};
                 DataGridItem item = new DataGridItem(args);
                 fileGrid.AddItem(item);
             }

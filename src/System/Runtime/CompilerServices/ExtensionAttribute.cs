@@ -159,7 +159,7 @@ namespace NetMf.CommonExtensions
 
             if (startIndex != format.Length)
             {
-                output.Append(format.Substring(startIndex, format.Length - startIndex));
+                output.Append(format.Substring(startIndex, format.Length - startIndex).Replace("{{", "{").Replace("}}", "}"));
             }
 
             return output.ToString();

@@ -1,0 +1,52 @@
+using System.Diagnostics;
+using Xunit;
+
+namespace Melody_Glider.Tests;
+
+/// <summary>
+/// Starts the built program and types commands at the board's console, as its users do.
+/// </summary>
+internal static class MusicBox
+{
+    /// <summary>
+    /// Types each command ("wait MS" pauses instead), ends the input and gives what the program
+    /// printed; a throw in the program fails the test.
+    /// </summary>
+    public static string Run(params string[] commands)
+    {
+        var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Melody_Glider.dll"))
+        {
+            RedirectStandardInput = true,
+            RedirectStandardOutput = true,
+            RedirectStandardError = true
+        };
+        using var process = Process.Start(start);
+        var output = process.StandardOutput.ReadToEndAsync();
+        var errors = process.StandardError.ReadToEndAsync();
+        foreach (string command in commands)
+        {
+            if (command.StartsWith("wait "))
+                Thread.Sleep(int.Parse(command.Substring(5)));
+            else
+                process.StandardInput.WriteLine(command);
+        }
+        process.StandardInput.Close();
+        Assert.True(process.WaitForExit(120000), "the program did not end");
+        Assert.True(process.ExitCode == 0, output.Result + errors.Result);
+        return output.Result;
+    }
+
+    /// <summary>A new empty folder to plug in as a formatted drive.</summary>
+    public static string NewDrive()
+    {
+        string folder = Path.Combine(Path.GetTempPath(), "drive-" + Path.GetRandomFileName());
+        Directory.CreateDirectory(folder);
+        return folder;
+    }
+
+    /// <summary>The lines that the program printed for its tones.</summary>
+    public static string[] Tones(string output)
+    {
+        return output.Split('\n').Select(line => line.Trim()).Where(line => line.StartsWith("piezo ")).ToArray();
+    }
+}
