@@ -12,8 +12,9 @@ internal static class MusicBox
     /// Types each command ("wait MS" pauses instead), ends the input and gives what the program
     /// printed; a throw in the program fails the test.
     /// </summary>
-    public static string Run(params string[] commands)
+    public static string Run(params object[] steps)
     {
+        var commands = steps.SelectMany(step => step as string[] ?? new[] { (string)step });
         var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Melody_Glider.dll"))
         {
             RedirectStandardInput = true,
@@ -42,6 +43,33 @@ internal static class MusicBox
         string folder = Path.Combine(Path.GetTempPath(), "drive-" + Path.GetRandomFileName());
         Directory.CreateDirectory(folder);
         return folder;
+    }
+
+    /// <summary>Plugs in a new drive and opens the editor on a new melody.</summary>
+    public static string[] NewMelody(string drive = null)
+    {
+        return new[] { "usb insert " + (drive ?? NewDrive()), "tap NewButton" };
+    }
+
+    /// <summary>Adds a note through the note window: its duration image, staff position, marks.</summary>
+    public static string[] Add(string duration, int position, params string[] marks)
+    {
+        return new[] { "tap AddButton", "tap " + duration, "tap Note" + position }
+            .Concat(marks.Select(mark => "tap " + mark)).Append("tap OKButton").ToArray();
+    }
+
+    /// <summary>What each `screen` command printed, in order.</summary>
+    public static string[] Screens(string output)
+    {
+        return output.Split("\nscreen ").Skip(1).Select(screen => string.Join("\n",
+            screen.Split('\n').TakeWhile((line, i) => i == 0 || line.StartsWith("  ")))).ToArray();
+    }
+
+    /// <summary>The line of the child NAME on the last screen printed, or null.</summary>
+    public static string Shown(string output, string name)
+    {
+        return Screens(output).Last().Split('\n').Select(line => line.Trim())
+            .FirstOrDefault(line => line.Split(' ').ElementAtOrDefault(1) == name);
     }
 
     /// <summary>The lines that the program printed for its tones.</summary>

@@ -422,9 +422,11 @@ namespace Melody_Glider.GUIContent
 			// DisplayedNoteCounter here is the value from the previous draw.
 			RespawnMelodyFieldWithContent(true, _conditions.MelodyBuffer.GetMelody().Count - DisplayedNoteCounter - DrawingStartIndex);
 
-			// The cursor goes after the last displayed note.
+			// The cursor goes after the last displayed note, and takes the selection from a note.
 			_gui.Cursor.Position = DisplayedNoteCounter + DrawingStartIndex - 1;
+			_conditions.SelectedNote = -1;
 			SelectCursor(_gui.Cursor.Position);
+			Update();
 		}
 
 		/// <summary>
@@ -436,7 +438,9 @@ namespace Melody_Glider.GUIContent
 			RespawnMelodyFieldWithContent(false, DrawingStartIndex);
 
 			_gui.Cursor.Position = -1;
+			_conditions.SelectedNote = -1;
 			SelectCursor(_gui.Cursor.Position);
+			Update();
 		}
 
 		/// <summary>
@@ -503,9 +507,9 @@ namespace Melody_Glider.GUIContent
 				symbol = (double) Pitch.Symbols[Pitch.PitchIndex[(int)Pitch.PitchIndex[tempNote.GetPitch().Symbol] - 1]];
 			}
 
-			tempNote.SetPitch(new Pitch(symbol, shift));
-			// SetPitch changes the note taken from the melody list, and ReplaceNote then writes it
-			// back at the same index.
+			// A new note takes the old one's place, so a clone or a pasted copy of it keeps its
+			// pitch.
+			tempNote = new Note(new Pitch(symbol, shift), tempNote.GetDuration(), tempNote.IsLigature(), tempNote.IsDotted(), tempNote.IsStaccato());
 			_conditions.MelodyBuffer.ReplaceNote(tempNote, _conditions.SelectedNote);
 
 			_staffDrawer.ClearMelodyField();
@@ -541,7 +545,7 @@ namespace Melody_Glider.GUIContent
 				symbol = (double) Pitch.Symbols[Pitch.PitchIndex[(int)Pitch.PitchIndex[tempNote.GetPitch().Symbol] + 1]];
 			}
 
-			tempNote.SetPitch(new Pitch(symbol, shift));
+			tempNote = new Note(new Pitch(symbol, shift), tempNote.GetDuration(), tempNote.IsLigature(), tempNote.IsDotted(), tempNote.IsStaccato());
 			_conditions.MelodyBuffer.ReplaceNote(tempNote, _conditions.SelectedNote);
 
 			_staffDrawer.ClearMelodyField();
@@ -763,8 +767,8 @@ namespace Melody_Glider.GUIContent
 				if (_gui.Cursor.Position != -2 && _gui.Cursor.Position >= DrawingStartIndex - 1 && _gui.Cursor.Position < DrawingStartIndex + DisplayedNoteCounter) // if there is a selected cursor
 				{
 					DeselectCursor(_gui.Cursor.Position); // deslect it
-					_gui.Cursor.Position = -2; // set indicator to 'cursor not selected'
 				}
+				_gui.Cursor.Position = -2; // set indicator to 'cursor not selected', also when it is scrolled out of view
 
 				_conditions.SelectedNote = int.Parse(temp.Name.Substring(3));   // set current selected note to selected
 
@@ -785,8 +789,8 @@ namespace Melody_Glider.GUIContent
 				if (_gui.Cursor.Position != -2 && _gui.Cursor.Position >= DrawingStartIndex - 1 && _gui.Cursor.Position < DrawingStartIndex + DisplayedNoteCounter) // if there is a selected cursor
 				{
 					DeselectCursor(_gui.Cursor.Position); // deslect it
-					_gui.Cursor.Position = -2; // set indicator to 'cursor not selected'
 				}
+				_gui.Cursor.Position = -2; // set indicator to 'cursor not selected', also when it is scrolled out of view
 
 				_conditions.SelectedNote = int.Parse(temp.Name.Substring(4));   // set current selected note to selected
 
@@ -807,8 +811,8 @@ namespace Melody_Glider.GUIContent
 				if (_gui.Cursor.Position != -2 && _gui.Cursor.Position >= DrawingStartIndex - 1 && _gui.Cursor.Position < DrawingStartIndex + DisplayedNoteCounter) // if there is a selected cursor
 				{
 					DeselectCursor(_gui.Cursor.Position); // deslect it
-					_gui.Cursor.Position = -2; // set indicator to 'cursor not selected'
 				}
+				_gui.Cursor.Position = -2; // set indicator to 'cursor not selected', also when it is scrolled out of view
 
 				_conditions.SelectedNote = int.Parse(temp.Name.Substring(4));   // set current selected note to selected
 
@@ -829,8 +833,8 @@ namespace Melody_Glider.GUIContent
 				if (_gui.Cursor.Position != -2 && _gui.Cursor.Position >= DrawingStartIndex - 1 && _gui.Cursor.Position < DrawingStartIndex + DisplayedNoteCounter) // if there is a selected cursor
 				{
 					DeselectCursor(_gui.Cursor.Position); // deslect it
-					_gui.Cursor.Position = -2; // set indicator to 'cursor not selected'
 				}
+				_gui.Cursor.Position = -2; // set indicator to 'cursor not selected', also when it is scrolled out of view
 
 				_conditions.SelectedNote = int.Parse(temp.Name.Substring(5));   // set current selected note to selected
 
@@ -852,8 +856,8 @@ namespace Melody_Glider.GUIContent
 				if (_conditions.SelectedNote != -1 && _conditions.SelectedNote >= DrawingStartIndex && _conditions.SelectedNote < DrawingStartIndex + DisplayedNoteCounter) // if there is another selected note
 				{
 					DeselectNote(_conditions.SelectedNote);     // deselect it
-					_conditions.SelectedNote = -1; // set indicator to 'note not selected'
 				}
+				_conditions.SelectedNote = -1; // set indicator to 'note not selected', also when it is scrolled out of view
 
 				_gui.Cursor.Position = int.Parse(temp.Name.Substring(6));   // set curret position to selected one
 
@@ -873,8 +877,8 @@ namespace Melody_Glider.GUIContent
 				if (_gui.Cursor.Position != -2 && _gui.Cursor.Position >= DrawingStartIndex - 1 && _gui.Cursor.Position < DrawingStartIndex + DisplayedNoteCounter) // if there is a selected cursor
 				{
 					DeselectCursor(_gui.Cursor.Position); // deslect it
-					_gui.Cursor.Position = -2; // set indicator to 'cursor not selected'
 				}
+				_gui.Cursor.Position = -2; // set indicator to 'cursor not selected', also when it is scrolled out of view
 
 				_conditions.SelectedNote = int.Parse(temp.Name.Substring(8));   // set current selected note to selected
 
@@ -903,14 +907,17 @@ namespace Melody_Glider.GUIContent
 		{
 			_conditions.MelodyBuffer.ClearMelody();
 			_staffDrawer.ClearMelodyField();
+			// The empty melody has no selected note and starts at the field's left edge.
+			_conditions.SelectedNote = -1;
+			DrawingStartIndex = 0;
 			XPos = 43;
 			_staffDrawer.DrawMelodyField();
 			UpdateScrollBtns();
 
 			_conditions.IsFileSaved = false;
+			_gui.Cursor.Position = -1;
 			Update();
 			ThisWindow.Invalidate();
-			_gui.Cursor.Position = -1;
 			SelectCursor(_gui.Cursor.Position);
 		}
 
@@ -970,6 +977,9 @@ namespace Melody_Glider.GUIContent
 			_conditions.IsFileSaved = false;
 
 			_staffDrawer.ClearMelodyField();
+			// The first cursor in view removes the note left of the field: the field moves one note
+			// left, so the cursor stays in view.
+			if (_gui.Cursor.Position != -2 && _gui.Cursor.Position < DrawingStartIndex) DrawingStartIndex--;
 			XPos = 43;
 			_staffDrawer.DrawMelodyField();
 			UpdateScrollBtns();

@@ -173,8 +173,11 @@ namespace Melody_Glider.GUIContent
             nameBox.Invalidate();
             if (_tempFileName.Length == 0)
                 _gui.DisableButton("OKButton", ThisWindow);
-            // Each opening starts with shift off. The label text is not reset here.
+            else
+                _gui.EnableButton("OKButton", ThisWindow);
+            // Each opening starts with shift off, and its label says so.
             _shift = false;
+            ((Button)ThisWindow.GetChildByName("Button_Shift")).Text = "SHIFT";
         }
     }
 }

@@ -21,8 +21,6 @@ namespace Melody_Glider.GUIContent
         private bool _flatDisabled;
         private bool _sharpDisabled;
         
-        private bool _ligatureDisabled; 
-        private bool _dottedDisabled;
         private bool _pitchEnabled;
         
         private string _selectedImage;
@@ -121,8 +119,6 @@ namespace Melody_Glider.GUIContent
             _pitchEnabled = true;
             _sharpDisabled = false;
             _flatDisabled = false;
-            _dottedDisabled = false;
-            _ligatureDisabled = false;
             // Draw adds the Note0..Note20 images that InitButtons later subscribes to by name.
             Draw();
         }
@@ -265,14 +261,17 @@ namespace Melody_Glider.GUIContent
             {           
                 if (!_pitchEnabled) 
                     EnablePitchSelection();
-                if (!_dottedDisabled) 
+                // Staccato excludes dotted and ligature, so each side is offered only while the
+                // other is off; a replaced note brings its marks in with it.
+                if (!_staccato) 
                      _gui.EnableImage("dotted",ThisWindow);
-                if (!_ligatureDisabled) 
+                else _gui.DisableImage("dotted",ThisWindow);
+                if (!_staccato) 
                      _gui.EnableImage("ligature",ThisWindow);
-                // Staccato is offered only while neither dotted nor ligature is on, because those
-                // marks exclude each other.
+                else _gui.DisableImage("ligature",ThisWindow);
                 if (!(_dotted || _ligature))
                      _gui.EnableImage("staccato",ThisWindow);
+                else _gui.DisableImage("staccato",ThisWindow);
 
                 // The position name is "Note" plus a number. The remainder picks the letter from
                 // NoteSymbols, and each case lists which accidentals that letter allows, clearing
@@ -572,9 +571,6 @@ namespace Melody_Glider.GUIContent
                 _gui.EnableImage("dotted", ThisWindow);
                 ToggleImage("staccato",false);
             }
-           
-        _dottedDisabled = true;
-        _ligatureDisabled = true;
         }
 
         private void DottedImgTapEvent(object sender)

@@ -119,6 +119,7 @@ namespace Melody_Glider.GUIContent {
 				if (_tempValue == 0) _gui.DisableButton("OKButton", ThisWindow);
 				EnableButtons();
 			}
+			if (_tempValue != 0) _gui.EnableButton("OKButton", ThisWindow);
 			_firstChange = true;
 		}
 		private void EnableButtons() {

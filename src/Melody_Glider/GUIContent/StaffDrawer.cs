@@ -169,8 +169,8 @@ namespace Melody_Glider.GUIContent
             if (_cursors.Count != 0)
                 _cursors.Clear();
 
-            // Add beginning cursor
-            DrawCursor(-1);
+            // Add beginning cursor: the slot after the note before the first one drawn
+            DrawCursor(startIdx - 1);
 
             for (var i = startIdx; i < _conditions.MelodyBuffer.GetMelody().Count; i++)
             {

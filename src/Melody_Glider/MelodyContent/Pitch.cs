@@ -35,8 +35,9 @@ namespace Melody_Glider.MelodyContent
             };
 
             Symbols = bufHashtable;
-            // Two-way index over the natural notes only: ints 0–6 give the letter, and the
-            // letter's frequency gives back its int. Sharps, flats and R have no entry.
+            // Two-way index over the staff positions: ints 0–6 give the natural letter, and a
+            // frequency gives back the position of its letter's line, where sharps and flats are
+            // drawn too (C# on C, Eb on E). R has no entry.
             Hashtable index = new Hashtable
             {
                 {0, "C"},
@@ -52,7 +53,12 @@ namespace Melody_Glider.MelodyContent
                 {F, 3},
                 {G, 4},
                 {A, 5},
-                {B, 6}
+                {B, 6},
+                {Cs, 0},
+                {Eb, 2},
+                {Fs, 3},
+                {Gs, 4},
+                {Bb, 6}
             };
 
             PitchIndex = index;
