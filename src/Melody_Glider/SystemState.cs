@@ -1,3 +1,4 @@
+using System.IO;
 using Microsoft.SPOT.IO;
 using Melody_Glider.MelodyContent;
 
@@ -24,6 +25,12 @@ namespace Melody_Glider {
 			NewName = true;
 			// An untouched new file counts as saved until something is edited.
 			IsFileSaved = true;
+		}
+		/// <summary>
+		/// The active melody's file: <drive root>/<ActiveFileName>.tsm.
+		/// </summary>
+		public string GetActiveFilePath() {
+			return Drive.Volume.RootDirectory + Path.DirectorySeparatorChar + ActiveFileName + ".tsm";
 		}
 		public void SetForLoadedFile() {
 			NewBpm = false;

@@ -5,8 +5,8 @@ using GHIElectronics.NETMF.Glide.UI;
 namespace Melody_Glider.GUIContent
 {
     /// <summary>
-    /// Asked when leaving the editor; Save and Don't Save both currently discard the buffer and
-    /// return to the main menu.
+    /// Asked when leaving the editor; Save writes the melody to its file first, Don't Save drops
+    /// it, and both return to the main menu.
     /// </summary>
     internal class CancelQuestionBox : WindowFrame
     {
@@ -33,6 +33,7 @@ namespace Melody_Glider.GUIContent
 
         private void SaveBtnTapEvent(object sender)
         {
+            _gui.EditorWindow.Save();
             BackToMainMenu();
         }
 

@@ -17,10 +17,8 @@ namespace Melody_Glider.GUIContent {
 			buttonNo.TapEvent += NoBtnTapEvent;
 		}
 		private void YesBtnTapEvent(object sender) {
-			// The path is built from the drive root, the active file name and the ".tsm"
-			// extension, so it must match the name the melody was saved under.
-			string path = _conditions.Drive.Volume.RootDirectory + Path.DirectorySeparatorChar + _conditions.ActiveFileName + ".tsm";
-			File.Delete(path);
+			// The path is the one that the melody was saved under.
+			File.Delete(_conditions.GetActiveFilePath());
 			// Both answers return to the menu, and only Yes deletes the file.
 			_gui.LoadMenuWindow.SetToMain();
 		}

@@ -1,4 +1,6 @@
 using System.Collections;
+using System.IO;
+using System.Text;
 using GHIElectronics.NETMF.Glide.UI;
 using Melody_Glider.MelodyContent;
 using Microsoft.SPOT;
@@ -894,9 +896,18 @@ namespace Melody_Glider.GUIContent
 		/// <param name="sender"></param>
 		private void SaveBtnTapEvent(object sender)
 		{
-			// Only the saved flag is set here.
-			_conditions.IsFileSaved = true;
+			Save();
 			Update();
+		}
+
+		/// <summary>
+		/// Writes the melody to its file on the drive, replacing an older one of that name.
+		/// </summary>
+		internal void Save()
+		{
+			string text = _conditions.MelodyBuffer.ToString(_conditions.MelodyBuffer);
+			File.WriteAllBytes(_conditions.GetActiveFilePath(), Encoding.UTF8.GetBytes(text));
+			_conditions.IsFileSaved = true;
 		}
 
 		/// <summary>

@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Text;
+using Melody_Glider.MelodyContent;
 using GHIElectronics.NETMF.Glide;
 using GHIElectronics.NETMF.Glide.UI;
 using Microsoft.SPOT;
@@ -128,10 +130,24 @@ namespace Melody_Glider.GUIContent
 
         private void PlayBtnTapEvent(object sender)
         {
+            ReadSelectedFile().PlayMelody();
         }
 
         private void EditBtnTapEvent(object sender)
         {
+            // The loaded melody opens with its name, bpm and base octave, the cursor before its
+            // first note.
+            _conditions.MelodyBuffer = ReadSelectedFile();
+            _conditions.SetForLoadedFile();
+            _conditions.SelectedNote = -1;
+            _gui.Cursor.Position = -1;
+            _gui.EditorWindow.SetToMain();
+        }
+
+        private Melody ReadSelectedFile()
+        {
+            byte[] bytes = File.ReadAllBytes(_conditions.GetActiveFilePath());
+            return new Melody().Parse(new string(Encoding.UTF8.GetChars(bytes)));
         }
 
         private void DelBtnTapEvent(object sender)

@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Text;
 using Microsoft.SPOT.Hardware;
 using System.Threading;
 
@@ -136,14 +137,55 @@ namespace Melody_Glider.MelodyContent
             Thread.Sleep((int)(duration / 5));
         }
 
+        /// <summary>
+        /// Reads a .tsm text: the bpm and the base octave on the first line, then one note a line:
+        /// its name as Pitch.Symbols spells it, its octave shift, its duration as Duration.Durations
+        /// names it, then any of the marks ligature, dotted and staccato, e.g. "Bb -1 eighth dotted".
+        /// </summary>
         public Melody Parse(string melody)
         {
-            return null;
+            string[] lines = melody.Split('\n');
+            string[] header = lines[0].Trim().Split(' ');
+            Melody result = new Melody(int.Parse(header[0]), int.Parse(header[1]));
+            for (int i = 1; i < lines.Length; i++)
+            {
+                string[] words = lines[i].Trim().Split(' ');
+                if (words[0].Length == 0)
+                    continue;
+                bool ligature = false, dotted = false, staccato = false;
+                for (int j = 3; j < words.Length; j++)
+                {
+                    if (words[j] == "ligature") ligature = true;
+                    if (words[j] == "dotted") dotted = true;
+                    if (words[j] == "staccato") staccato = true;
+                }
+                Pitch pitch = new Pitch((double)Pitch.Symbols[words[0]], int.Parse(words[1]));
+                result.AddNote(new Note(pitch, (double)Duration.Durations[words[2]], ligature, dotted, staccato));
+            }
+            return result;
         }
 
+        /// <summary>
+        /// Writes the melody as Parse reads it; B and Bb are spelled so, not as H and Hb.
+        /// </summary>
         public string ToString(Melody melody)
         {
-            return null;
+            StringBuilder text = new StringBuilder();
+            text.Append(melody.GetBpm() + " " + melody.GetBaseOctave() + "\n");
+            foreach (Note note in melody.GetMelody())
+            {
+                foreach (DictionaryEntry symbol in Pitch.Symbols)
+                {
+                    if ((double)symbol.Value == note.GetPitch().Symbol && ((string)symbol.Key)[0] != 'H')
+                        text.Append((string)symbol.Key);
+                }
+                text.Append(" " + note.GetPitch().OctaveShift + " " + (string)Duration.Durations[note.GetDuration()]);
+                if (note.IsLigature()) text.Append(" ligature");
+                if (note.IsDotted()) text.Append(" dotted");
+                if (note.IsStaccato()) text.Append(" staccato");
+                text.Append("\n");
+            }
+            return text.ToString();
         }
     }
 }
