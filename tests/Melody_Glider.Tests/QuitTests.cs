@@ -18,14 +18,16 @@ public class QuitTests
     [Fact]
     public void UnsavedMelodyAsksCancelReturnsAndDontSaveDiscards()
     {
-        string output = Run(NewMelody(), Add("quarterNote", 7), "tap Note0", "tap QuitButton", "screen",
+        var notes = Enumerable.Range(0, 10).SelectMany(i => Add("quarterNote", 7 + i % 7)).ToArray();
+        string output = Run(NewMelody(), notes, "tap Note5", "tap QuitButton", "screen",
             "tap CancelButton", "screen", "tap QuitButton", "tap DontSaveButton", "screen", "tap NewButton", "screen");
 
         string[] screens = Screens(output);
         Assert.StartsWith("CancelQuestionBox", screens[0]);
         Assert.StartsWith("Editor", screens[1]);
-        Assert.Contains("Note0 at 48,127 alpha 255 bitmap quarterNoteTh_1", screens[1]);
+        Assert.Contains("Note5 at 106,107 alpha 255 bitmap quarterNoteTh_1", screens[1]);
         Assert.StartsWith("MainMenu", screens[2]);
+        // No note of the dropped melody, scrolled or not, stays on the new one's staff.
         Assert.DoesNotContain("Image Note", screens[3]);
         Assert.Contains("Cursor-1 at 43,88 alpha 64", screens[3]);
     }

@@ -671,6 +671,8 @@ namespace Melody_Glider.GUIContent
 		public void DeselectNote(int idx)
 		{
 			var tempImage = (Image) ThisWindow.GetChildByName("Note" + idx);
+			// A note out of view, or a cleared field, has no image to deselect.
+			if (tempImage == null) return;
 			var tempNote = (Note) _conditions.MelodyBuffer.GetMelody()[idx];
 
 			string tempStr = (string) Duration.Durations[tempNote.GetDuration()];
@@ -939,7 +941,9 @@ namespace Melody_Glider.GUIContent
 		private void QuitBtnTapEvent(object sender)
 		{
 			// Unsaved work goes to the confirmation box. Only a saved melody resets the editor
-			// state and returns to the main menu.
+			// state and returns to the main menu. The field is cleared while DrawingStartIndex still
+			// names the notes in view; the editor draws it again when it comes back.
+			_staffDrawer.ClearMelodyField();
 			if (!_conditions.IsFileSaved)
 			{
 				XPos = 43;
@@ -1106,6 +1110,7 @@ namespace Melody_Glider.GUIContent
 		internal void DeselectCursor(int idx)
 		{
 			var cursor = (Image) ThisWindow.GetChildByName("Cursor" + idx);
+			if (cursor == null) return; // out of view, or the field is cleared
 
 			// The cursor is taken out and the window rendered without it before it is added back
 			// faint. A plain alpha change would blend over the old highlight instead of erasing
