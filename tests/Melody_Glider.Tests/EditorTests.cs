@@ -48,8 +48,7 @@ public class EditorTests
     [Fact]
     public void LongMelodiesScrollAndTheProgressBarShowsHowFarTheViewReaches()
     {
-        var notes = Enumerable.Range(0, 10).SelectMany(i => Add("quarterNote", 7 + i % 7)).ToArray();
-        string output = Run(NewMelody(), notes, "screen", "tap ToStart", "screen", "tap ScrollRight", "screen",
+        string output = Run(NewMelody(), TenQuarterNotes(), "screen", "tap ToStart", "screen", "tap ScrollRight", "screen",
             "tap ToEnd", "screen");
 
         string[] screens = Screens(output);
@@ -69,8 +68,7 @@ public class EditorTests
     [Fact]
     public void DeletingAtTheFirstCursorInViewMovesTheViewLeft()
     {
-        var notes = Enumerable.Range(0, 10).SelectMany(i => Add("quarterNote", 7 + i % 7)).ToArray();
-        string output = Run(NewMelody(), notes, "tap ToStart", "tap ScrollRight", "tap Cursor0", "tap DelButton", "screen");
+        string output = Run(NewMelody(), TenQuarterNotes(), "tap ToStart", "tap ScrollRight", "tap Cursor0", "tap DelButton", "screen");
 
         Assert.Contains("alpha 64", Shown(output, "Cursor-1"));
         Assert.Contains("Note0 at 48,123", Shown(output, "Note0"));
@@ -80,8 +78,7 @@ public class EditorTests
     [Fact]
     public void TappingANoteOutOfViewOfTheCursorTakesTheSelectionFromIt()
     {
-        var notes = Enumerable.Range(0, 10).SelectMany(i => Add("quarterNote", 7 + i % 7)).ToArray();
-        string output = Run(NewMelody(), notes, "tap ScrollLeft", "tap ScrollLeft", "tap Note2", "tap DelButton", "screen");
+        string output = Run(NewMelody(), TenQuarterNotes(), "tap ScrollLeft", "tap ScrollLeft", "tap Note2", "tap DelButton", "screen");
 
         // Only the tapped note goes, not also the one before the cursor left out of view.
         Assert.Contains("value 8 of 9", Shown(output, "ProgressBar"));

@@ -58,6 +58,12 @@ internal static class MusicBox
             .Concat(marks.Select(mark => "tap " + mark)).Append("tap OKButton").ToArray();
     }
 
+    /// <summary>Ten quarter notes up the scale from C: more than the staff shows at once.</summary>
+    public static string[] TenQuarterNotes()
+    {
+        return Enumerable.Range(0, 10).SelectMany(i => Add("quarterNote", 7 + i % 7)).ToArray();
+    }
+
     /// <summary>What each `screen` command printed, in order.</summary>
     public static string[] Screens(string output)
     {

@@ -18,8 +18,7 @@ public class QuitTests
     [Fact]
     public void UnsavedMelodyAsksCancelReturnsAndDontSaveDiscards()
     {
-        var notes = Enumerable.Range(0, 10).SelectMany(i => Add("quarterNote", 7 + i % 7)).ToArray();
-        string output = Run(NewMelody(), notes, "tap Note5", "tap QuitButton", "screen",
+        string output = Run(NewMelody(), TenQuarterNotes(), "tap Note5", "tap QuitButton", "screen",
             "tap CancelButton", "screen", "tap QuitButton", "tap DontSaveButton", "screen", "tap NewButton", "screen");
 
         string[] screens = Screens(output);
