@@ -86,6 +86,16 @@ public class EditorTests
     }
 
     [Fact]
+    public void ASelectedNoteScrolledOutOfViewIsDeletedAndTheSelectionFollows()
+    {
+        string output = Run(NewMelody(), TenQuarterNotes(), "tap Note5", "tap ToStart", "tap ScrollRight", "tap Note1",
+            "tap ScrollRight", "tap ScrollRight", "tap DelButton", "tap ToStart", "screen");
+
+        Assert.Contains("value 7 of 9", Shown(output, "ProgressBar"));
+        Assert.Contains("alpha 64", Shown(output, "Cursor-1"));
+    }
+
+    [Fact]
     public void SharpsAndFlatsStepToTheNaturalNextToTheirLine()
     {
         string output = Run(NewMelody(), Add("quarterNote", 7, "sharp"), Add("quarterNote", 9, "flat"),

@@ -587,6 +587,7 @@ namespace Melody_Glider.GUIContent
 		private void SelectNote(int idx)
 		{
 			var tempImage = (Image) ThisWindow.GetChildByName("Note" + idx);
+			if (tempImage == null) return; // out of view: it is highlighted when it is drawn
 			var tempNote = (Note) _conditions.MelodyBuffer.GetMelody()[idx];
 
 			string tempStr = (string) Duration.Durations[tempNote.GetDuration()];
@@ -1098,6 +1099,7 @@ namespace Melody_Glider.GUIContent
 		private void SelectCursor(int idx)
 		{
 			var cursor = (Image) ThisWindow.GetChildByName("Cursor" + idx);
+			if (cursor == null) return; // out of view: it is highlighted when it is drawn
 			// The selected cursor uses alpha 64 and a deselected one uses alpha 4.
 			cursor.Alpha = 64;
 			cursor.Invalidate();
