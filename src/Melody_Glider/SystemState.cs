@@ -27,10 +27,16 @@ namespace Melody_Glider {
 			IsFileSaved = true;
 		}
 		/// <summary>
-		/// The active melody's file: <drive root>/<ActiveFileName>.tsm.
+		/// The active melody's file: the file in the drive root named <ActiveFileName>.tsm in any
+		/// letter case, as on the drive's FAT file system, or <drive root>/<ActiveFileName>.tsm if none.
 		/// </summary>
 		public string GetActiveFilePath() {
-			return Drive.Volume.RootDirectory + Path.DirectorySeparatorChar + ActiveFileName + ".tsm";
+			string path = Drive.Volume.RootDirectory + Path.DirectorySeparatorChar + ActiveFileName + ".tsm";
+			string[] files = Directory.GetFiles(Drive.Volume.RootDirectory);
+			for (int i = 0; i < files.Length; ++i)
+				if (files[i].ToLower() == path.ToLower())
+					return files[i];
+			return path;
 		}
 		public void SetForLoadedFile() {
 			NewBpm = false;

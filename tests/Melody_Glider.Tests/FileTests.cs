@@ -63,6 +63,22 @@ public class FileTests
     }
 
     [Fact]
+    public void ListedFileIsPlayedEditedSavedAndDeletedInItsOwnLetterCase()
+    {
+        string drive = NewDrive();
+        File.WriteAllText(Path.Combine(drive, "SONG.TSM"), "120 4\nC 0 quarter\n");
+        File.WriteAllText(Path.Combine(drive, "Older.Tsm"), "120 5\nE 0 full\n");
+        string output = Run("usb insert " + drive, "tap LoadButton", "tap FileGrid 1", "tap PlayButton",
+            "tap EditButton", "screen", Add("halfNote", 14), "tap SaveButton", "tap QuitButton",
+            "tap LoadButton", "tap FileGrid 0", "tap DelButton", "tap YesButton", "tap CancelButton");
+
+        Assert.Equal(new[] { "piezo 4000 Hz 100 ms", "piezo 261 Hz 500 ms" }, Tones(output));
+        Assert.Contains("NameBox at 5,5 \"SONG\"", Screens(output)[0]);
+        Assert.Equal(new[] { "SONG.TSM" }, Directory.GetFiles(drive).Select(Path.GetFileName));
+        Assert.Equal("120 4\nC 1 half\nC 0 quarter\n", File.ReadAllText(Path.Combine(drive, "SONG.TSM")));
+    }
+
+    [Fact]
     public void HandWrittenFileParsesToItsNotesAndBack()
     {
         const string text = "90 3\nC -1 full\nC# 0 half ligature\nD 1 quarter dotted\nEb 0 eighth staccato\n" +
