@@ -32,9 +32,10 @@ namespace Melody_Glider {
 		/// </summary>
 		public string GetActiveFilePath() {
 			string path = Drive.Volume.RootDirectory + Path.DirectorySeparatorChar + ActiveFileName + ".tsm";
+			string lowerPath = path.ToLower();
 			string[] files = Directory.GetFiles(Drive.Volume.RootDirectory);
 			for (int i = 0; i < files.Length; ++i)
-				if (files[i].ToLower() == path.ToLower())
+				if (files[i].ToLower() == lowerPath)
 					return files[i];
 			return path;
 		}
