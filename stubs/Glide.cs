@@ -240,7 +240,6 @@ namespace GHIElectronics.NETMF.Glide.UI
     {
         internal readonly List<DataGridColumn> Columns = new List<DataGridColumn>();
         internal readonly List<DataGridItem> Rows = new List<DataGridItem>();
-        private int _sortColumn = -1;
 
         public event OnTapCell TapCellEvent;
 
@@ -251,12 +250,9 @@ namespace GHIElectronics.NETMF.Glide.UI
             Columns.Add(column);
         }
 
-        /// <summary>Once sorted by a column, the grid keeps its rows in that column's order.</summary>
         public void AddItem(DataGridItem item)
         {
             Rows.Add(item);
-            if (_sortColumn >= 0)
-                Sort(_sortColumn);
         }
 
         public void Clear()
@@ -273,7 +269,6 @@ namespace GHIElectronics.NETMF.Glide.UI
 
         public void Sort(int columnIndex)
         {
-            _sortColumn = columnIndex;
             Rows.Sort((a, b) => string.CompareOrdinal(a.Data[columnIndex].ToString(), b.Data[columnIndex].ToString()));
         }
 

@@ -124,7 +124,8 @@ namespace Melody_Glider.GUIContent
                 fileGrid.AddItem(item);
             }
 
-            // The grid is repainted once, after every row has been added.
+            // The grid is ordered by name and repainted once, after every row has been added.
+            fileGrid.Sort(0);
             fileGrid.Invalidate();
         }
 
