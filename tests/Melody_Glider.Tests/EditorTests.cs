@@ -49,7 +49,7 @@ public class EditorTests
     public void LongMelodiesScrollAndTheProgressBarShowsHowFarTheViewReaches()
     {
         string output = Run(NewMelody(), TenQuarterNotes(), "screen", "tap ToStart", "screen", "tap ScrollRight", "screen",
-            "tap ToEnd", "screen");
+            "tap ToEnd", "screen", "tap ClrButton", "screen");
 
         string[] screens = Screens(output);
         Assert.Contains("value 10 of 10", screens[0]);
@@ -62,7 +62,10 @@ public class EditorTests
         Assert.Contains("value 8 of 10", screens[2]);
         Assert.Contains("Image Note1 at 48,", screens[2]);
         Assert.Contains("value 10 of 10", screens[3]);
-        Assert.Contains("alpha 64", Shown(output, "Cursor9"));
+        Assert.Contains("alpha 64", screens[3].Split('\n').Single(line => line.Contains("Image Cursor9 ")));
+        // Clearing a scrolled melody starts the empty staff at its left edge.
+        Assert.Contains("ScrollLeft at 2,110 \"<\" disabled", screens[4]);
+        Assert.Contains("alpha 64", Shown(output, "Cursor-1"));
     }
 
     [Fact]

@@ -171,7 +171,7 @@ namespace Melody_Glider.GUIContent
 
 			// The cursor range runs from DrawingStartIndex - 1 to the last displayed index,
 			// because a cursor sits after each note and -1 marks the slot before the first note.
-			if (_gui.Cursor.Position != -2 && _gui.Cursor.Position >= DrawingStartIndex - 1 && _gui.Cursor.Position <= DrawingStartIndex + DisplayedNoteCounter)  // if selected cursor is in the displayed range
+			if (_gui.Cursor.Position != -2 && _gui.Cursor.Position >= DrawingStartIndex - 1 && _gui.Cursor.Position < DrawingStartIndex + DisplayedNoteCounter)  // if selected cursor is in the displayed range
 			{
 				SelectCursor(_gui.Cursor.Position); // selecting it
 			}

@@ -506,7 +506,7 @@ namespace Melody_Glider.GUIContent
             // The name suffix decides note or rest. For example, "quarterRest" gives rest and the
             // duration "quarter".
             _isNote = selected.Name.Substring(selected.Name.Length - 4) == "Note";//determine if note or rest
-            if (_selectedNoteDuration == selected.Name) return; //we dont wont redundant toggling
+            if (_selectedImage == selected.Name) return; //we dont wont redundant toggling
 
             // The old highlight is cleared before _selectedImage changes. Otherwise it would stay
             // lit.
@@ -538,7 +538,7 @@ namespace Melody_Glider.GUIContent
             _ligature = !_ligature;
             if (_ligature)
             {
-                if (_staccato) ToggleImage("staccato", false);                
+                if (_staccato) { ToggleImage("staccato", false); _staccato = false; }                
                 ToggleImage("ligature", true);
                 // While a ligature or dotted mark is on, staccato stays greyed out for notes.
                 // Rests already have it disabled by Update.
@@ -558,9 +558,9 @@ namespace Melody_Glider.GUIContent
             {
                 // Staccato excludes ligature and dotted, so both are cleared and disabled while it
                 // is on.
-                if (_ligature) ToggleImage("ligature", false);
+                if (_ligature) { ToggleImage("ligature", false); _ligature = false; }
                 _gui.DisableImage("ligature", ThisWindow);
-                if (_dotted) ToggleImage("dotted", false);                
+                if (_dotted) { ToggleImage("dotted", false); _dotted = false; }                
                 _gui.DisableImage("dotted", ThisWindow);
                 ToggleImage("staccato",true);
                
@@ -578,7 +578,7 @@ namespace Melody_Glider.GUIContent
             _dotted = !_dotted;
             if (_dotted)
             {
-                if (_staccato) ToggleImage("staccato", false);
+                if (_staccato) { ToggleImage("staccato", false); _staccato = false; }
                 ToggleImage("dotted",true);
                 if (!_ligature && _isNote) _gui.DisableImage("staccato", ThisWindow);
 

@@ -35,7 +35,7 @@ namespace Melody_Glider.GUIContent {
 				_tempValue = value;
 			} else {
 				// The first digit after opening replaces a zero value but is appended to a loaded
-				// value, so a loaded 12 followed by 5 becomes 125.
+				// value, so a loaded 12 followed by 5 becomes 125. A first 0 clears a loaded value.
 				if (_firstChange) {
 					if (value == 0) {
 						_tempValue = value;

@@ -66,7 +66,8 @@ namespace Melody_Glider.MelodyContent
 
         public void CloneNote(int idx)
         {
-            _notesArray.Insert(idx + 1, _notesArray[idx]);
+            Note note = (Note) _notesArray[idx];
+            _notesArray.Insert(idx + 1, new Note(note.GetPitch(), note.GetDuration(), note.IsLigature(), note.IsDotted(), note.IsStaccato()));
         }
 
         public void ReplaceNote(Note note, int idx)
