@@ -62,7 +62,7 @@ public class EditorTests
         Assert.Contains("value 8 of 10", screens[2]);
         Assert.Contains("Image Note1 at 48,", screens[2]);
         Assert.Contains("value 10 of 10", screens[3]);
-        Assert.Contains("alpha 64", screens[3].Split('\n').Single(line => line.Contains("Image Cursor9 ")));
+        Assert.Matches(@"Image Cursor9 at \d+,\d+ alpha 64 ", screens[3]);
         // Clearing a scrolled melody starts the empty staff at its left edge.
         Assert.Contains("ScrollLeft at 2,110 \"<\" disabled", screens[4]);
         Assert.Contains("alpha 64", Shown(output, "Cursor-1"));
