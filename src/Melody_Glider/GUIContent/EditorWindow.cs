@@ -625,43 +625,43 @@ namespace Melody_Glider.GUIContent
 
 			if (tempNote.IsFlat())
 			{
-				var tempImgae = (Image) ThisWindow.GetChildByName("Flat" + idx);
-				tempImgae.Bitmap = (Bitmap) _noteImageResources["flatTh_1"];
+				var tempImage = (Image) ThisWindow.GetChildByName("Flat" + idx);
+				tempImage.Bitmap = (Bitmap) _noteImageResources["flatTh_1"];
 
-				Color colorToRemove = tempImgae.Bitmap.GetPixel(0, 0);
-				tempImgae.Bitmap.MakeTransparent(colorToRemove);
+				Color colorToRemove = tempImage.Bitmap.GetPixel(0, 0);
+				tempImage.Bitmap.MakeTransparent(colorToRemove);
 
-				tempImgae.Invalidate();
+				tempImage.Invalidate();
 			}
 			if (tempNote.IsSharp())
 			{
-				var tempImgae = (Image) ThisWindow.GetChildByName("Sharp" + idx);
-				tempImgae.Bitmap = (Bitmap) _noteImageResources["sharpTh_1"];
+				var tempImage = (Image) ThisWindow.GetChildByName("Sharp" + idx);
+				tempImage.Bitmap = (Bitmap) _noteImageResources["sharpTh_1"];
 
-				Color colorToRemove = tempImgae.Bitmap.GetPixel(0, 0);
-				tempImgae.Bitmap.MakeTransparent(colorToRemove);
+				Color colorToRemove = tempImage.Bitmap.GetPixel(0, 0);
+				tempImage.Bitmap.MakeTransparent(colorToRemove);
 
-				tempImgae.Invalidate();
+				tempImage.Invalidate();
 			}
 			if (tempNote.IsDotted())
 			{
-				var tempImgae = (Image) ThisWindow.GetChildByName("Dot" + idx);
-				tempImgae.Bitmap = (Bitmap) _noteImageResources["dotTh_1"];
+				var tempImage = (Image) ThisWindow.GetChildByName("Dot" + idx);
+				tempImage.Bitmap = (Bitmap) _noteImageResources["dotTh_1"];
 
-				Color colorToRemove = tempImgae.Bitmap.GetPixel(0, 0);
-				tempImgae.Bitmap.MakeTransparent(colorToRemove);
+				Color colorToRemove = tempImage.Bitmap.GetPixel(0, 0);
+				tempImage.Bitmap.MakeTransparent(colorToRemove);
 
-				tempImgae.Invalidate();
+				tempImage.Invalidate();
 			}
 			if (tempNote.IsStaccato())
 			{
-				var tempImgae = (Image) ThisWindow.GetChildByName("Staccato" + idx);
-				tempImgae.Bitmap = (Bitmap) _noteImageResources["staccatoTh_1"];
+				var tempImage = (Image) ThisWindow.GetChildByName("Staccato" + idx);
+				tempImage.Bitmap = (Bitmap) _noteImageResources["staccatoTh_1"];
 
-				Color colorToRemove = tempImgae.Bitmap.GetPixel(0, 0);
-				tempImgae.Bitmap.MakeTransparent(colorToRemove);
+				Color colorToRemove = tempImage.Bitmap.GetPixel(0, 0);
+				tempImage.Bitmap.MakeTransparent(colorToRemove);
 
-				tempImgae.Invalidate();
+				tempImage.Invalidate();
 			}
 		}
 

@@ -52,27 +52,27 @@ namespace Melody_Glider.GUIContent
             // 37 must equal the number of entries in _buttonNames.
             for (int i = 0; i < 37; ++i)
             {
-                Button buf = (Button)ThisWindow.GetChildByName(_buttonNames[i]);
-                buf.TapEvent += BtnTapEvent;
+                Button keyButton = (Button)ThisWindow.GetChildByName(_buttonNames[i]);
+                keyButton.TapEvent += BtnTapEvent;
             }
 
-            Button buffer1 = (Button)ThisWindow.GetChildByName("Button_Shift");
-            buffer1.TapEvent += BtnShiftTapEvent;
+            Button shiftButton = (Button)ThisWindow.GetChildByName("Button_Shift");
+            shiftButton.TapEvent += BtnShiftTapEvent;
 
-            Button buffer2 = (Button)ThisWindow.GetChildByName("Button_Clear");
-            buffer2.TapEvent += BtnClearTapEvent;
+            Button clearButton = (Button)ThisWindow.GetChildByName("Button_Clear");
+            clearButton.TapEvent += BtnClearTapEvent;
 
-            Button buffer3 = (Button)ThisWindow.GetChildByName("Button_Space");
-            buffer3.TapEvent += BtnSpaceTapEvent;
+            Button spaceButton = (Button)ThisWindow.GetChildByName("Button_Space");
+            spaceButton.TapEvent += BtnSpaceTapEvent;
 
-            Button buffer4 = (Button)ThisWindow.GetChildByName("Button_Backspace");
-            buffer4.TapEvent += BtnBkspTapEvent;
+            Button backspaceButton = (Button)ThisWindow.GetChildByName("Button_Backspace");
+            backspaceButton.TapEvent += BtnBkspTapEvent;
 
-            Button buffer5 = (Button)ThisWindow.GetChildByName("OKButton");
-            buffer5.TapEvent += BtnOkTapEvent;
+            Button okButton = (Button)ThisWindow.GetChildByName("OKButton");
+            okButton.TapEvent += BtnOkTapEvent;
 
-            Button buffer6 = (Button)ThisWindow.GetChildByName("CancelButton");
-            buffer6.TapEvent += BtnCancelTapEvent;
+            Button cancelButton = (Button)ThisWindow.GetChildByName("CancelButton");
+            cancelButton.TapEvent += BtnCancelTapEvent;
         }
 
         private void BtnTapEvent(object sender)
@@ -80,14 +80,14 @@ namespace Melody_Glider.GUIContent
             Button btn = (Button)sender;
             // Dropping the 7 characters of "Button_" leaves the key pair, e.g. "Button_qQ" becomes
             // "qQ". Index 1 is used while shift is on.
-            string buf = btn.Name.Substring(7);
+            string keys = btn.Name.Substring(7);
             // Taps past 16 characters are ignored; the space key keeps the same limit.
             if (_tempFileName.Length == 16)
                 return;
             if (_shift)
-                _tempFileName += buf[1];
+                _tempFileName += keys[1];
             else
-                _tempFileName += buf[0];
+                _tempFileName += keys[0];
             Update();
         }
 

@@ -485,11 +485,11 @@ namespace Melody_Glider.GUIContent
             ligatureImg.TapEvent += LigatureImgTapEvent;
 
 
-            var jaButton = (Button)ThisWindow.GetChildByName("OKButton");//confirm selection
-            jaButton.TapEvent += OkBtnTapEvent;
+            var okButton = (Button)ThisWindow.GetChildByName("OKButton");//confirm selection
+            okButton.TapEvent += OkBtnTapEvent;
 
-            var neButton = (Button)ThisWindow.GetChildByName("CancelButton");//Cancel selection
-            neButton.TapEvent += CancelBtnTapEvent;
+            var cancelButton = (Button)ThisWindow.GetChildByName("CancelButton");//Cancel selection
+            cancelButton.TapEvent += CancelBtnTapEvent;
 
             // The pitch images were created in Draw, which Initialize runs before this method.
             for (int i = 0; i < 21; i++)//input for notes

@@ -12,11 +12,11 @@ namespace Melody_Glider.GUIContent
         
         protected Window ThisWindow;     
         
-        public void Initialize(string getString)
+        public void Initialize(string layout)
         {
             // SophisticatedInit and InitButtons both rely on ThisWindow, so the layout must load
             // first.
-            ThisWindow = GlideLoader.LoadWindow(getString);        
+            ThisWindow = GlideLoader.LoadWindow(layout);        
             ThisWindow.BackImage = Resources.GetBitmap(Resources.BitmapResources.logo);
             // Runs before InitButtons so that children a subclass adds here already exist when
             // InitButtons looks them up by name.
