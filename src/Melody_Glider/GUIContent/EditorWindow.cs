@@ -274,13 +274,13 @@ namespace Melody_Glider.GUIContent
 				// OctaveUp is allowed unless the note is already at OctaveShift 1 on one of the
 				// two symbols that would wrap to the next octave. A symbol of 0 (a rest) never
 				// allows it.
-				if ((tempNote.GetPitch().OctaveShift != 1 || tempNote.GetPitch().Symbol != 30.87 && tempNote.GetPitch().Symbol != 29.14) && tempNote.GetPitch().Symbol != 0)
+				if ((tempNote.GetPitch().OctaveShift != 1 || tempNote.GetPitch().Symbol != Pitch.B && tempNote.GetPitch().Symbol != Pitch.Bb) && tempNote.GetPitch().Symbol != Pitch.R)
 					_gui.EnableButton("OctaveUp", ThisWindow);
 				else _gui.DisableButton("OctaveUp", ThisWindow);
 
 				// This mirrors the OctaveUp test. At OctaveShift -1, the two symbols that wrap to
 				// a lower octave block the step down. Rests (symbol 0) are always blocked.
-				if ((tempNote.GetPitch().OctaveShift != -1 || tempNote.GetPitch().Symbol != 16.35 && tempNote.GetPitch().Symbol != 17.32) && tempNote.GetPitch().Symbol != 0)
+				if ((tempNote.GetPitch().OctaveShift != -1 || tempNote.GetPitch().Symbol != Pitch.C && tempNote.GetPitch().Symbol != Pitch.Cs) && tempNote.GetPitch().Symbol != Pitch.R)
 					_gui.EnableButton("OctaveDown", ThisWindow);
 				else _gui.DisableButton("OctaveDown", ThisWindow);
 
@@ -495,7 +495,7 @@ namespace Melody_Glider.GUIContent
 
 			// These two symbols are the bottom of the scale. Stepping down from either wraps to
 			// "B" one octave lower.
-			if (tempNote.GetPitch().Symbol == 16.35 || tempNote.GetPitch().Symbol == 17.32)
+			if (tempNote.GetPitch().Symbol == Pitch.C || tempNote.GetPitch().Symbol == Pitch.Cs)
 			{
 				shift = tempNote.GetPitch().OctaveShift - 1;
 				symbol = (double) Pitch.Symbols["B"];
@@ -535,7 +535,7 @@ namespace Melody_Glider.GUIContent
 
 			// These two symbols are the top of the scale. Stepping up from either wraps to "C" one
 			// octave higher.
-			if (tempNote.GetPitch().Symbol == 30.87 || tempNote.GetPitch().Symbol == 29.14)
+			if (tempNote.GetPitch().Symbol == Pitch.B || tempNote.GetPitch().Symbol == Pitch.Bb)
 			{
 				shift = tempNote.GetPitch().OctaveShift + 1;
 				symbol = (double) Pitch.Symbols["C"];

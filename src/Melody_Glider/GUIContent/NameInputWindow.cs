@@ -49,8 +49,7 @@ namespace Melody_Glider.GUIContent
 
         protected override void InitButtons()
         {
-            // 37 must equal the number of entries in _buttonNames.
-            for (int i = 0; i < 37; ++i)
+            for (int i = 0; i < _buttonNames.Length; ++i)
             {
                 Button keyButton = (Button)ThisWindow.GetChildByName(_buttonNames[i]);
                 keyButton.TapEvent += BtnTapEvent;

@@ -78,23 +78,23 @@ namespace Melody_Glider.GUIContent
             {"ligature_1",Resources.BitmapResources.ligature_1}
         };
         /// <summary>
-        /// Keys are doubles compared by exact value, so a looked-up Symbol must equal one of these
-        /// literals exactly or the cast in LoadSelectedNoteData fails on null.
+        /// Keys are doubles compared by exact value, so a looked-up Symbol must be one of these
+        /// pitches or the cast in LoadSelectedNoteData fails on null.
         /// </summary>
         private readonly Hashtable _pitches = new Hashtable
         {//frequencies of the twelve notes in the lowest octave, mapped to staff positions
-            {16.35, 7},
-            {17.32, 7},
-            {18.35, 8},
-            {19.45, 9},
-            {20.60, 9},
-            {21.83, 10},
-            {23.12, 10},
-            {24.50, 11},
-            {25.96, 11},
-            {27.50, 12},
-            {29.14, 13},
-            {30.87, 13}
+            {Pitch.C, 7},
+            {Pitch.Cs, 7},
+            {Pitch.D, 8},
+            {Pitch.Eb, 9},
+            {Pitch.E, 9},
+            {Pitch.F, 10},
+            {Pitch.Fs, 10},
+            {Pitch.G, 11},
+            {Pitch.Gs, 11},
+            {Pitch.A, 12},
+            {Pitch.Bb, 13},
+            {Pitch.B, 13}
         };
       
         public NoteInputWindow(GUI gui,SystemState state)
@@ -130,8 +130,8 @@ namespace Melody_Glider.GUIContent
             staff.Name = "Staff";
             ThisWindow.AddChild(staff);
 
-            // The staff area spans x 40 to 280. The scroll checks in OkBtnTapEvent use 279 as its
-            // right limit.
+            // The staff area spans x 40 to 280. The scroll checks in OkBtnTapEvent use the editor's
+            // MelodyFieldBound, 279, as their right limit.
             staff.DrawRectangle(Colors.Black, 1, 40, 90, 241, 89, 0, 0, Colors.White, 40, 90, Colors.White, 241, 89, 224);
             DrawLines();
             
@@ -444,7 +444,7 @@ namespace Melody_Glider.GUIContent
         protected override void InitButtons()
         {
             Color color;//transparent color placeholder
-            for (int i = 0; i < 10; i++)
+            for (int i = 0; i < _noteNames.Length; i++)
             {
                 // Each duration child is found by the same name used as its bitmap key. A renamed
                 // layout child throws here when the cast result is null.
@@ -698,7 +698,7 @@ namespace Melody_Glider.GUIContent
                 
                 //ensuring smooth window adjusting
                 if(_conditions.SelectedNote-_gui.EditorWindow.DrawingStartIndex == _gui.EditorWindow.DisplayedNoteCounter-1
-                    && _gui.EditorWindow.XPos + _gui.EditorWindow.NoteWidth(_tempNote) + 5 > 279)
+                    && _gui.EditorWindow.XPos + _gui.EditorWindow.NoteWidth(_tempNote) + EditorWindow.CursorWidth > EditorWindow.MelodyFieldBound)
                 _gui.EditorWindow.DrawingStartIndex += 1; //this one moves the window
             }
             else 
@@ -711,7 +711,7 @@ namespace Melody_Glider.GUIContent
                 _conditions.MelodyBuffer.InsertNote(_tempNote, _gui.Cursor.Position + 1);
                 //ensuring smooth window adjusting
                 if (_gui.Cursor.Position - _gui.EditorWindow.DrawingStartIndex == _gui.EditorWindow.DisplayedNoteCounter - 1
-                    && _gui.EditorWindow.XPos + _gui.EditorWindow.NoteWidth(_tempNote) + 5 > 279)
+                    && _gui.EditorWindow.XPos + _gui.EditorWindow.NoteWidth(_tempNote) + EditorWindow.CursorWidth > EditorWindow.MelodyFieldBound)
                     _gui.EditorWindow.DrawingStartIndex += 1; //this one makes the editor window adjustment           
                 // The cursor advances after the scroll check, because that check uses the position
                 // from before the insert.

@@ -37,36 +37,36 @@ namespace Melody_Glider.GUIContent
             // Keys are duration doubles for notes and the duration's string form plus "Rest" for
             // rests; DrawNote and NoteWidth build lookups the same way, so both forms must match.
             var durations = new Hashtable();
-            durations.Add(4.0, Resources.GetBitmap(Resources.BitmapResources.fullNoteTh));
-            durations.Add(2.0, Resources.GetBitmap(Resources.BitmapResources.halfNoteTh));
-            durations.Add(1.0, Resources.GetBitmap(Resources.BitmapResources.quarterNoteTh));
-            durations.Add(0.5, Resources.GetBitmap(Resources.BitmapResources.eighthNoteTh));
-            durations.Add(0.25, Resources.GetBitmap(Resources.BitmapResources.sixteenthNoteTh));
-            durations.Add((4.0) + "Rest", Resources.GetBitmap(Resources.BitmapResources.fullRestTh));
-            durations.Add((2.0) + "Rest", Resources.GetBitmap(Resources.BitmapResources.halfRestTh));
-            durations.Add((1.0) + "Rest", Resources.GetBitmap(Resources.BitmapResources.quarterRestTh));
-            durations.Add((0.5) + "Rest", Resources.GetBitmap(Resources.BitmapResources.eighthRestTh));
-            durations.Add((0.25) + "Rest", Resources.GetBitmap(Resources.BitmapResources.sixteenthRestTh));
+            durations.Add(Duration.Full, Resources.GetBitmap(Resources.BitmapResources.fullNoteTh));
+            durations.Add(Duration.Half, Resources.GetBitmap(Resources.BitmapResources.halfNoteTh));
+            durations.Add(Duration.Quarter, Resources.GetBitmap(Resources.BitmapResources.quarterNoteTh));
+            durations.Add(Duration.Eighth, Resources.GetBitmap(Resources.BitmapResources.eighthNoteTh));
+            durations.Add(Duration.Sixteenth, Resources.GetBitmap(Resources.BitmapResources.sixteenthNoteTh));
+            durations.Add(Duration.Full + "Rest", Resources.GetBitmap(Resources.BitmapResources.fullRestTh));
+            durations.Add(Duration.Half + "Rest", Resources.GetBitmap(Resources.BitmapResources.halfRestTh));
+            durations.Add(Duration.Quarter + "Rest", Resources.GetBitmap(Resources.BitmapResources.quarterRestTh));
+            durations.Add(Duration.Eighth + "Rest", Resources.GetBitmap(Resources.BitmapResources.eighthRestTh));
+            durations.Add(Duration.Sixteenth + "Rest", Resources.GetBitmap(Resources.BitmapResources.sixteenthRestTh));
             _durations = durations;
 
 
             // Maps each base pitch Symbol to a Y position on the staff; sharpened pitches share
-            // the line of their natural. 0.00 is the rest pitch, drawn at Y 103.
+            // the line of their natural. The rest pitch R is drawn at Y 103.
             var pitchLinesY = new Hashtable();
-            pitchLinesY.Add(16.35, 127);
-            pitchLinesY.Add(17.32, 127);
-            pitchLinesY.Add(18.35, 123);
-            pitchLinesY.Add(19.45, 119);
-            pitchLinesY.Add(20.60, 119);
-            pitchLinesY.Add(21.83, 115);
-            pitchLinesY.Add(23.12, 115);
-            pitchLinesY.Add(24.50, 111);
-            pitchLinesY.Add(25.96, 111);
-            pitchLinesY.Add(27.50, 107);
-            pitchLinesY.Add(29.14, 103);
-            pitchLinesY.Add(30.87, 103);
+            pitchLinesY.Add(Pitch.C, 127);
+            pitchLinesY.Add(Pitch.Cs, 127);
+            pitchLinesY.Add(Pitch.D, 123);
+            pitchLinesY.Add(Pitch.Eb, 119);
+            pitchLinesY.Add(Pitch.E, 119);
+            pitchLinesY.Add(Pitch.F, 115);
+            pitchLinesY.Add(Pitch.Fs, 115);
+            pitchLinesY.Add(Pitch.G, 111);
+            pitchLinesY.Add(Pitch.Gs, 111);
+            pitchLinesY.Add(Pitch.A, 107);
+            pitchLinesY.Add(Pitch.Bb, 103);
+            pitchLinesY.Add(Pitch.B, 103);
             // A Symbol not in this table makes the cast of the null lookup in DrawNote throw.
-            pitchLinesY.Add(0.00, 103);
+            pitchLinesY.Add(Pitch.R, 103);
             _pitchLinesY = pitchLinesY;
 
 
@@ -127,9 +127,9 @@ namespace Melody_Glider.GUIContent
                 // Ten lines 8 pixels apart from Y 95; only the middle five (i 1 to 5) are the
                 // black staff, the rest are light gray ledger guides.
                 if (i >= 1 && i <= 5)
-                    bgEditor.DrawLine(Colors.Black, 1, 41, StaffY0 + 8 * (i + 1), 279, StaffY0 + 8 * (i + 1));
+                    bgEditor.DrawLine(Colors.Black, 1, 41, StaffY0 + 8 * (i + 1), EditorWindow.MelodyFieldBound, StaffY0 + 8 * (i + 1));
                 else
-                    bgEditor.DrawLine(Colors.LightGray, 1, 41, StaffY0 + 8 * (i + 1), 279, StaffY0 + 8 * (i + 1));
+                    bgEditor.DrawLine(Colors.LightGray, 1, 41, StaffY0 + 8 * (i + 1), EditorWindow.MelodyFieldBound, StaffY0 + 8 * (i + 1));
             }
 
             bgEditor.Render();
@@ -190,8 +190,8 @@ namespace Melody_Glider.GUIContent
 
         private bool DrawNote(Note note, int idx)
         {
-            // The 5 reserves room for the cursor drawn after this note.
-            if (_gui.EditorWindow.XPos + NoteWidth(note) + 5 > 279)
+            // CursorWidth reserves room for the cursor drawn after this note.
+            if (_gui.EditorWindow.XPos + NoteWidth(note) + EditorWindow.CursorWidth > EditorWindow.MelodyFieldBound)
                 return false;
 
             // Accidentals are drawn before the note and advance XPos, so the note head lands to
@@ -273,12 +273,12 @@ namespace Melody_Glider.GUIContent
         private void DrawCursor(int idx)
         {
             // Cursor children are named "Cursor" plus note index, with -1 for the start cursor.
-            var cursor = new Image("Cursor" + idx, 0x04, _gui.EditorWindow.XPos, CursorHeight, 5, CursorHeight);
+            var cursor = new Image("Cursor" + idx, 0x04, _gui.EditorWindow.XPos, CursorHeight, EditorWindow.CursorWidth, CursorHeight);
             cursor.Bitmap = Resources.GetBitmap(Resources.BitmapResources.cursor);
             _relatedWindow.AddChild(cursor);
             _cursors.Add("Cursor" + idx);
 
-            _editorWindow.XPos += 5;
+            _editorWindow.XPos += EditorWindow.CursorWidth;
         }
 
         private void InitCursorEvents()

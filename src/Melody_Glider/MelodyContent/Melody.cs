@@ -132,7 +132,7 @@ namespace Melody_Glider.MelodyContent
             // The silent half of a staccato note is played as pitch 0 for the remaining half
             // duration.
             if (note.IsStaccato())
-                PlayNote(new Note(new Pitch(0, 0), note.GetDuration() / 2, false, false, false));
+                PlayNote(new Note(new Pitch(Pitch.R, 0), note.GetDuration() / 2, false, false, false));
 
             // A gap of one fifth of the note length separates consecutive notes.
             Thread.Sleep((int)(duration / 5));

@@ -34,21 +34,20 @@ namespace Melody_Glider.MelodyContent {
 		}
 
 		/// <summary>
-		/// Sharp, flat and rest status are read from exact Symbol values, so these constants must
-		/// match the values that Pitch defines.
+		/// Sharp, flat and rest status are read from exact Symbol values.
 		/// </summary>
 		public bool IsSharp() {
-			return (_pitch.Symbol == 17.32 || _pitch.Symbol == 23.12 ||
-			        _pitch.Symbol == 25.96);
+			return (_pitch.Symbol == Pitch.Cs || _pitch.Symbol == Pitch.Fs ||
+			        _pitch.Symbol == Pitch.Gs);
 		}
 
 		public bool IsFlat() {
-			return (_pitch.Symbol == 19.45 || _pitch.Symbol == 29.14);
+			return (_pitch.Symbol == Pitch.Eb || _pitch.Symbol == Pitch.Bb);
 		}
 
 		public bool IsRest() {
 			// A Symbol of zero marks a rest.
-			return _pitch.Symbol == 0.0;
+			return _pitch.Symbol == Pitch.R;
 		}
 
 		public bool IsLigature() {
