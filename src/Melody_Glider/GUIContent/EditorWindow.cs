@@ -363,7 +363,7 @@ namespace Melody_Glider.GUIContent
 			// When the cursor sits on the last displayed slot and the pasted note would not fit
 			// before MelodyFieldBound, the view shifts one note right so the new note stays
 			// visible. Example: XPos 260, width 20, cursor 5 gives 285 > 279, so the view scrolls.
-			if (!(_gui.Cursor.Position - _gui.EditorWindow.DrawingStartIndex != _gui.EditorWindow.DisplayedNoteCounter - 1 || _gui.EditorWindow.XPos + _gui.EditorWindow.NoteWidth(_conditions.Clipboard) + CursorWidth <= MelodyFieldBound)) _gui.EditorWindow.DrawingStartIndex++;
+			if (_gui.Cursor.Position - DrawingStartIndex == DisplayedNoteCounter - 1 && XPos + NoteWidth(_conditions.Clipboard) + CursorWidth > MelodyFieldBound) DrawingStartIndex++;
 			_staffDrawer.ClearMelodyField();
 			XPos = 43;
 			_staffDrawer.DrawMelodyField();
@@ -400,7 +400,7 @@ namespace Melody_Glider.GUIContent
 			_conditions.MelodyBuffer.CloneNote(_conditions.SelectedNote);
 			// This is the same fit test as in paste, measured against the width of the note being
 			// cloned. The clone lands right after the original.
-			if (!(_conditions.SelectedNote - _gui.EditorWindow.DrawingStartIndex != _gui.EditorWindow.DisplayedNoteCounter - 1 || _gui.EditorWindow.XPos + _gui.EditorWindow.NoteWidth((Note) _conditions.MelodyBuffer.GetMelody()[_conditions.SelectedNote]) + CursorWidth <= MelodyFieldBound)) _gui.EditorWindow.DrawingStartIndex++;
+			if (_conditions.SelectedNote - DrawingStartIndex == DisplayedNoteCounter - 1 && XPos + NoteWidth((Note) _conditions.MelodyBuffer.GetMelody()[_conditions.SelectedNote]) + CursorWidth > MelodyFieldBound) DrawingStartIndex++;
 			_staffDrawer.ClearMelodyField();
 			XPos = 43;
 			_staffDrawer.DrawMelodyField();
@@ -756,7 +756,6 @@ namespace Melody_Glider.GUIContent
 		{
 			// Names are checked by prefix. "Dot" is tested before the 4-character prefixes, and
 			// each Substring(0, n) assumes the name has at least n characters.
-			sender.GetType();
 			var temp = (Image) sender;
 
 			if (temp.Name.Substring(0, 3) == "Dot")

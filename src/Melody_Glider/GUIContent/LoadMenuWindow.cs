@@ -56,8 +56,7 @@ namespace Melody_Glider.GUIContent
                 _selectedRowIndex = args.RowIndex;
                 // Row data is the object[] built in RefreshGrid, and element 0 holds the bare file
                 // name.
-                object temp = ((object[])fileGrid.GetRowData(_selectedRowIndex))[0];
-                _conditions.ActiveFileName = temp.ToString();
+                _conditions.ActiveFileName = ((object[])fileGrid.GetRowData(_selectedRowIndex))[0].ToString();
                 EnableFunctions();
                 // Cuts the four-character extension, e.g. "song.tsm" becomes "song". RefreshGrid
                 // only adds names ending in ".tsm".

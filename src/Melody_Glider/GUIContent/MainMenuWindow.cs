@@ -40,7 +40,7 @@ namespace Melody_Glider.GUIContent
             // when the user reads it.
             Core.UnmountFileSystem();
             _gui.DispMsg("You can eject USB drive safely");
-            Core.Beep(1, 100, 0000, 4000);
+            Core.Beep(1, 100, 0, 4000);
         }
 
         private void LoadBtnTapEvent(object sender)

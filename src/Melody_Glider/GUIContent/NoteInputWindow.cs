@@ -7,7 +7,7 @@ using Microsoft.SPOT.Presentation.Media;
 namespace Melody_Glider.GUIContent
 {
 // klasa za GUI dela programa v katerem se obrestuje vstavljanje in spreminjanje ter odstranjevanje not
-    internal class NoteInputWindow : Melody_Glider.GUIContent.WindowFrame
+    internal class NoteInputWindow : WindowFrame
     {
         private readonly GUI _gui;
         private readonly SystemState _conditions;
@@ -139,7 +139,7 @@ namespace Melody_Glider.GUIContent
         }
         private Canvas GetCanvas()
         {
-            var newCanvas = new Canvas
+            return new Canvas
                                 {
                                     Parent = ThisWindow,
                                     X = 0,
@@ -147,7 +147,6 @@ namespace Melody_Glider.GUIContent
                                     Width = 320,
                                     Height = 240
                                 };
-            return newCanvas;
         }
        
         private void DrawLines()
@@ -681,10 +680,10 @@ namespace Melody_Glider.GUIContent
                     octaveShift = 0;
                 if (int.Parse(_selectedPitch.Substring(4)) >= 14) octaveShift = 1;
                 string modifier = "";
-                if (_gui.NoteInputWindow._sharp) modifier = "#";
+                if (_sharp) modifier = "#";
                 // This check comes after the sharp check, so flat wins if both flags were ever
                 // set.
-                if (_gui.NoteInputWindow._flat) modifier = "b";
+                if (_flat) modifier = "b";
                 _tempNote.SetPitch(new Pitch((double) Pitch.Symbols[NoteSymbols[int.Parse(_selectedPitch.Substring(4)) %7] + modifier],octaveShift));
             }
             else

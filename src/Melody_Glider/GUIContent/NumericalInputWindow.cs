@@ -57,7 +57,7 @@ namespace Melody_Glider.GUIContent {
 		}
 		private void OkBtnTapEvent(object sender) {
 			if (_conditions.BaseOctaveMenu) {
-				_conditions.MelodyBuffer.SetBaseOctave((byte)_tempValue);
+				_conditions.MelodyBuffer.SetBaseOctave(_tempValue);
 				_conditions.NewBaseOctave = false;
 			} else {
 				_conditions.MelodyBuffer.SetBpm(_tempValue);

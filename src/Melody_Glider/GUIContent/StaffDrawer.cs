@@ -158,9 +158,7 @@ namespace Melody_Glider.GUIContent
             const int width = 320;
             const int height = 240;
 
-            var result = new Canvas { Parent = _relatedWindow, X = 0, Y = 0, Width = width, Height = height, Name = "Field" };
-
-            return result;
+            return new Canvas { Parent = _relatedWindow, X = 0, Y = 0, Width = width, Height = height, Name = "Field" };
         }
 
         private void DrawMelodyFromBuffer(int startIdx)

@@ -15,7 +15,7 @@ namespace Melody_Glider.MelodyContent
         {
             // Only sharp spellings C#, F#, G# and flat spellings Eb, Bb are accepted, not their
             // enharmonic equivalents.
-            Hashtable bufHashtable = new Hashtable
+            Symbols = new Hashtable
             {
                 {"C", C},
                 {"C#", Cs},
@@ -33,12 +33,10 @@ namespace Melody_Glider.MelodyContent
                 {"H", B},
                 {"R", R}
             };
-
-            Symbols = bufHashtable;
             // Two-way index over the staff positions: ints 0–6 give the natural letter, and a
             // frequency gives back the position of its letter's line, where sharps and flats are
             // drawn too (C# on C, Eb on E). R has no entry.
-            Hashtable index = new Hashtable
+            PitchIndex = new Hashtable
             {
                 {0, "C"},
                 {1, "D"},
@@ -60,8 +58,6 @@ namespace Melody_Glider.MelodyContent
                 {Gs, 4},
                 {Bb, 6}
             };
-
-            PitchIndex = index;
         }
 
         public const double R = 0.0;
