@@ -594,8 +594,8 @@ namespace Melody_Glider.GUIContent
             _flat = !_flat;
             if (_flat)
             {
-                // Sharp and flat exclude each other. Line 590 re-enables sharp only if the current
-                // pitch allows it.
+                // Sharp and flat exclude each other. Clearing flat below re-enables sharp only if
+                // the current pitch allows it.
                 _gui.DisableImage("sharp", ThisWindow);
                 ToggleImage("flat",true);
             }
